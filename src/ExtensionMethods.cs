@@ -14,5 +14,22 @@ namespace Zensator {
             var awaiter = new UnityWebRequestAwaiter( asyncOp );
             return awaiter;
         }
+
+        public static void ForEach<T>( this System.Collections.Generic.IEnumerable<T> source, System.Action<T> action ) {
+            foreach( T item in source )
+                action( item );
+        }
+
+        public static T GetOrAddComponent<T>( this GameObject go ) where T : Component {
+            T component = go.GetComponent<T>();
+            return component != null ? component : go.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// Raises the entity event of that name on the component's GameObject.
+        /// </summary>
+        public static void ExecuteEvent( this Component component, string eventName, params object[] args ) {
+            JEventHandler.ExecuteEvent( component.gameObject, eventName, args );
+        }
     }
 }

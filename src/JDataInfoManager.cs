@@ -120,9 +120,11 @@ namespace Zensator
         //  엑셀파일 파싱 후 메모리로 읽어들인다.
         public bool LoadExcelDataInfos(string excelFilename, bool forceImportExcel)
         {
-            // Always reports that nothing was imported, so callers never rewrite the cache from
-            // the spreadsheet.
-            return false;
+            if (forceImportExcel == false || System.IO.File.Exists(excelFilename) == false)
+                return false;
+
+            ImportExcelDatas(LoadExcel(excelFilename));
+            return true;
         }
 
         public static async Task<WorkBook> LoadExcelAsync(string fullExcelPath)

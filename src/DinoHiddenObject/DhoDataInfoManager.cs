@@ -4,7 +4,6 @@ namespace Zensator.DinoHiddenObject
     using FlexFramework.Excel;
     using UnityEngine;
     using System;
-    using Unity.Linq.Extension;
 
     [Serializable]
     public class DhoDataInfoManager : JDataInfoManager

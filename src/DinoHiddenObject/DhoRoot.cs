@@ -1,4 +1,3 @@
-using Edanoue.Rasenshuriken;
 using UnityEngine;
 using Zensator.DinoHiddenObject;
 
@@ -33,7 +32,7 @@ namespace Zensator.DinoHiddenObject
 
             [Header("Scene")]
             public int MaxLevelPerStage = 5;
-            public string StartScene = "DbScene_Lobby";
+            public string StartScene = "DhoScene_Lobby";
         }
 
         public NManager Manager = new NManager();
@@ -63,8 +62,6 @@ namespace Zensator.DinoHiddenObject
 
         void changeStartScene()
         {
-            // The default start scene name differs in its prefix from the "DhoScene_Lobby" name
-            // used by ChangeToLobby.
             Manager.SceneManager.ChangeScene(GameSetting.StartScene).WrapErrors();
         }
 
