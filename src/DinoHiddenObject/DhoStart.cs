@@ -1,0 +1,310 @@
+namespace Zensator.DinoHiddenObject
+{
+    using System;
+    using System.IO;
+    using HighlightingSystem;
+    using UnityEngine;
+    using UnityEngine.EventSystems;
+    using UnityEngine.UI;
+
+    /// <summary>
+    /// The start. The Unity scene and prefabs are not part of this project, so they are built here in
+    /// code, in their plainest working form: the scene objects, the windows with every node the game
+    /// looks up, and the prefabs that Resources hands out. Art is left to Resources' placeholders.
+    /// </summary>
+    public static class DhoStart
+    {
+        const string k_guiPath = "01. Gui/";
+        const string k_levelPath = "02. Levels/GameLevel{0:00}-{1:00}";
+
+        static Transform _prefabs;
+
+        /// <summary>
+        /// Builds the scene and its prefabs, then switches them on as a loaded scene would be.
+        /// Application.dataPath must already point at the game's Assets folder.
+        /// </summary>
+        public static DhoRoot Build()
+        {
+            _prefabs = root("Prefabs").transform;
+
+            GameObject eventSystem = root("EventSystem");
+            eventSystem.AddComponent<EventSystem>();
+            GameObject input = root("JInputSystem");
+            input.AddComponent<JInputSystem>();
+            GameObject uiCamera = root("MainCamera");
+            uiCamera.AddComponent<Camera>().tag = "MainCamera";
+
+            GameObject canvasGo = root("Canvas", true);
+            Canvas canvas = canvasGo.AddComponent<Canvas>();
+            DhoWindow_Lobby lobby = buildLobbyWindow(canvasGo.transform);
+            DhoWindow_MainGame mainGame = buildMainGameWindow(canvasGo.transform);
+            buildTutorialWindow(canvasGo.transform);
+
+            GameObject rootGo = root("DhoRoot");
+            DhoRoot dhoRoot = rootGo.AddComponent<DhoRoot>();
+            dhoRoot.GameSetting.BinData = TextAsset.FromFile(Path.Combine(Application.dataPath, "Data/00. DataInfo/DataTable.txt"));
+            dhoRoot.Manager.MainCanvas = canvas;
+            dhoRoot.Manager.SoundManager = child("SoundManager", rootGo.transform).AddComponent<JSoundManager>();
+            GameObject sceneManager = child("SceneManager", rootGo.transform);
+            dhoRoot.Manager.SceneManager = sceneManager.AddComponent<JSceneManager>();
+            dhoRoot.Manager.Scene_Lobby = child("DhoScene_Lobby", sceneManager.transform, false).AddComponent<DhoScene_Lobby>();
+            dhoRoot.Manager.Scene_Lobby.Window_Lobby = lobby.gameObject;
+            dhoRoot.Manager.Scene_MainGame = child("DhoScene_MainGame", sceneManager.transform, false).AddComponent<DhoScene_MainGame>();
+            dhoRoot.Manager.Scene_MainGame.Setting.Window_MainGame = mainGame;
+
+            buildPrefabs();
+
+            foreach (GameObject go in new[] { eventSystem, input, uiCamera, canvasGo, rootGo })
+                go.SetActive(true);
+            return dhoRoot;
+        }
+
+        #region Nodes
+        // Roots are built switched off so that nothing wakes before the scene is whole.
+        static GameObject root(string name, bool ui = false)
+        {
+            GameObject go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        static GameObject child(string name, Transform parent, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        static GameObject ui(string name, Transform parent, bool active = true)
+        {
+            GameObject go = new GameObject(name, typeof(RectTransform));
+            go.transform.SetParent(parent, false);
+            go.SetActive(active);
+            return go;
+        }
+
+        static Text text(string name, Transform parent, string value = "")
+        {
+            Text t = ui(name, parent).AddComponent<Text>();
+            t.text = value;
+            return t;
+        }
+
+        static Image image(string name, Transform parent, bool active = true)
+        {
+            return ui(name, parent, active).AddComponent<Image>();
+        }
+
+        static GameObject popup(string name, Transform parent)
+        {
+            GameObject go = ui(name, parent, false);
+            go.AddComponent<Image>();
+            text("Title", go.transform, name);
+            return go;
+        }
+
+        static GameObject prefab(string path, GameObject go)
+        {
+            go.transform.SetParent(_prefabs, false);
+            Player.RegisterPrefab(path, go);
+            return go;
+        }
+
+        static Sprite icon(int stage, int level, string name)
+        {
+            return Resources.Load<Sprite>($"{k_guiPath}02. Icons/{stage:00}. Stage{stage:00}/{level:00}. GameLevel{stage:00}-{level:00}/{name}");
+        }
+        #endregion
+
+        #region Windows
+        static DhoWindow_Lobby buildLobbyWindow(Transform canvas)
+        {
+            GameObject go = ui("DhoWindow_Lobby", canvas, false);
+            DhoWindow_Lobby window = go.AddComponent<DhoWindow_Lobby>();
+            window.LoginPopup.Root = popup("Popup_Login", go.transform);
+            window.SignUpPopup.Root = popup("Popup_SignUp", go.transform);
+            window.StagePopup.Root = popup("Popup_Stage", go.transform);
+            window.LevelPopup.Root = popup("Popup_Level", go.transform);
+            window.RankPopup.Root = popup("Popup_Rank", go.transform);
+            window.InfoPopup.Root = popup("Popup_Info", go.transform);
+            return window;
+        }
+
+        static DhoWindow_MainGame buildMainGameWindow(Transform canvas)
+        {
+            GameObject go = ui("DhoWindow_MainGame", canvas, false);
+            DhoWindow_MainGame window = go.AddComponent<DhoWindow_MainGame>();
+
+            Transform info = ui("Information", go.transform).transform;
+            window.Information.Level = text("Level", info);
+            window.Information.Timer = text("Timer", info);
+            window.Information.Score = text("Score", info);
+
+            // One root per eGameMode, in its order.
+            Transform modes = ui("GameModeWindow", go.transform).transform;
+            for (int i = 0; i < window.GameModeWindow.Roots.Length; i++)
+            {
+                GameObject mode = ui("GameMode_" + (eGameMode)i, modes, false);
+                ScrollRect scroll = ui("ObjectList", mode.transform).AddComponent<ScrollRect>();
+                scroll.content = (RectTransform)ui("Content", scroll.transform).transform;
+                Transform panel = ui("Panel_ObjectList", mode.transform).transform;
+                text("Count", ui("ObjectCount", panel).transform);
+                text("Count", ui("InteractiveCount", panel).transform);
+                ui("WaitIcons", mode.transform, false);
+                window.GameModeWindow.Roots[i] = mode;
+            }
+
+            // Child 1 of the description popup holds both layouts.
+            GameObject description = popup("Popup_DescriptionItem", go.transform);
+            Transform layouts = ui("Panel", description.transform).transform;
+            foreach (string layout in new[] { "Nutrition", "Normal" })
+            {
+                Transform panel = ui(layout, layouts, false).transform;
+                Transform icons = ui("IconPanel", panel).transform;
+                image("Icon", icons);
+                image("RealImage", icons, false);
+                text("Desc", ui("DescriptionPanel", panel).transform);
+                text("Name", ui("ItemNamePanel", panel).transform);
+                Transform nutrition = ui("NutritionPanel", panel).transform;
+                for (int i = 0; i < 3; i++)
+                    text("Desc", ui("TextMask", ui("Param" + i, nutrition).transform).transform);
+            }
+            window.Popup_DescriptionItem.Root = description;
+
+            // Covers the screen so that no tap reaches the level before the description opens.
+            Image clickBlock = image("ClickBlock", go.transform, false);
+            clickBlock.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            ((RectTransform)clickBlock.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            window.Popup_DescriptionItem.ClickBlock = clickBlock.gameObject;
+
+            // Its OnDisable is what sets a level playing after the first click.
+            GameObject guide = ui("Popup_Guid", go.transform, false);
+            guide.AddComponent<CanvasGroup>();
+            guide.AddComponent<Text>();
+            guide.AddComponent<DhoHudAlpha>();
+            window.Popup_Guid.Root = guide;
+
+            Transform popups = ui("Popups", go.transform).transform;
+            window.Popup_Retry.Root = popup("Popup_Retry", popups);
+            window.Popup_Pause.Root = popup("Popup_Pause", popups);
+            window.Popup_Result.Root = popup("Popup_Result", popups);
+            window.Popup_Result.Score = text("Score", window.Popup_Result.Root.transform);
+            window.Popup_Result.Score.tag = "PopupResult_Score";
+            // Child 0 of child 0 holds the props' icons.
+            window.Popup_Interactives.Root = ui("PopUp_InteractivesUI", popups, false);
+            ui("Inventory", ui("Panel", window.Popup_Interactives.Root.transform).transform);
+
+            Slider slider = ui("ZoomSlider", go.transform, false).AddComponent<Slider>();
+            slider.minValue = 0.5f;
+            slider.maxValue = 5f;
+            slider.value = 4f;
+            window.ZoomSlider.Slider = slider;
+            return window;
+        }
+
+        static void buildTutorialWindow(Transform canvas)
+        {
+            DhoWindow_StageTutorial window = ui("DhoWindow_StageTutorial", canvas).AddComponent<DhoWindow_StageTutorial>();
+            window.Setting.Tutorials = new GameObject[(int)DhoWindow_StageTutorial.TutoType.Max];
+            for (int i = 0; i < window.Setting.Tutorials.Length; i++)
+                window.Setting.Tutorials[i] = tutorial("Tutorial_" + (DhoWindow_StageTutorial.TutoType)i);
+            window.Setting.Lobby_Tutorial = tutorial("Tutorial_Lobby");
+        }
+
+        // Three pages, one dot each.
+        static GameObject tutorial(string name)
+        {
+            GameObject go = prefab(k_guiPath + "Tutorials/" + name, new GameObject(name, typeof(RectTransform)));
+            DhoStageTutorial tutorial = go.AddComponent<DhoStageTutorial>();
+            tutorial.Setting.Contants = ui("Contants", go.transform);
+            tutorial.Setting.Dots = ui("Dots", go.transform);
+            for (int i = 0; i < 3; i++)
+            {
+                text("Page" + (i + 1), tutorial.Setting.Contants.transform, $"{name} {i + 1}").gameObject.SetActive(i == 0);
+                image("Dot" + (i + 1), tutorial.Setting.Dots.transform);
+            }
+            tutorial.CashingResourcese.Sprites = new[] { Resources.Load<Sprite>(k_guiPath + "Tutorials/Dot_On"), Resources.Load<Sprite>(k_guiPath + "Tutorials/Dot_Off") };
+            return go;
+        }
+        #endregion
+
+        #region Prefabs
+        static void buildPrefabs()
+        {
+            // Child 0 the icon, then the count text, child 2 the done mark, and the Korean name.
+            GameObject slot = prefab(k_guiPath + "ToFindSlot", new GameObject("ToFindSlot", typeof(RectTransform)));
+            slot.AddComponent<Image>();
+            image("Icon", slot.transform);
+            text("Count", slot.transform);
+            image("Done", slot.transform, false);
+            text("Text", ui("NameKR", slot.transform).transform);
+
+            foreach (string hud in new[] { "Hud_O", "Hud_X" })
+            {
+                GameObject go = prefab(k_guiPath + "03. HeadUpDisplay/" + hud, new GameObject(hud, typeof(RectTransform)));
+                go.AddComponent<Image>().sprite = Resources.Load<Sprite>(k_guiPath + "03. HeadUpDisplay/" + hud);
+                go.AddComponent<JHeadUpDisplay>();
+            }
+
+            prefab(k_guiPath + "InteractiveObject", new GameObject("InteractiveObject", typeof(RectTransform))).AddComponent<Image>();
+
+            buildLevels();
+        }
+
+        static Transform level(int stage, int number, float gameTime = 90f)
+        {
+            string path = string.Format(k_levelPath, stage, number);
+            GameObject go = prefab(path, new GameObject(path.Substring(path.LastIndexOf('/') + 1)));
+            go.AddComponent<DhoStageGameLevel>().Setting.GameTime = gameTime;
+            return go.transform;
+        }
+
+        static DhoStageGameScreen screen(Transform parent, int index, Rect viewport)
+        {
+            GameObject go = child("Screen" + index, parent);
+            go.transform.position = new Vector3(index * 100, 0, 0);
+            DhoStageGameScreen screen = go.AddComponent<DhoStageGameScreen>();
+            screen.Setting.ScreenIndex = index;
+            GameObject cam = child("Camera", go.transform);
+            cam.AddComponent<Camera>().rect = viewport;
+            screen.CameraController = cam.AddComponent<DhoCameraController>();
+            return screen;
+        }
+
+        static DhoStageObject stageObject(string name, Transform parent, Vector3 localPosition, int itemKey, int stage, int level, bool toFind = true)
+        {
+            GameObject go = child(name, parent);
+            go.transform.localPosition = localPosition;
+            go.layer = LayerMask.NameToLayer("FindObject");
+            go.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.6f, 0.6f);
+            go.AddComponent<Highlighter>();
+            DhoStageObject obj = go.AddComponent<DhoStageObject>();
+            obj.Setting.ItemKey = itemKey;
+            obj.Setting.ToFindObject = toFind;
+            obj.Setting.TextureInfo = icon(stage, level, name);
+            return obj;
+        }
+
+        static T mode<T>(Transform level) where T : DhoStageGameMode
+        {
+            return child("GameMode", level).AddComponent<T>();
+        }
+
+        static readonly Rect k_fullScreen = new Rect(0, 0, 1, 1);
+
+        static void buildLevels()
+        {
+            // 1-1 Normal: two apples, a banana and a carrot to find, and a rock that is not a target.
+            Transform normal = level(1, 1);
+            Transform objects = screen(normal, 0, k_fullScreen).transform;
+            stageObject("Apple", objects, new Vector3(-2, 1, 0), 101, 1, 1);
+            stageObject("Apple", objects, new Vector3(2, -1, 0), 101, 1, 1);
+            stageObject("Banana", objects, new Vector3(0, 1.5f, 0), 102, 1, 1);
+            stageObject("Carrot", objects, new Vector3(-1, -1.5f, 0), 103, 1, 1);
+            stageObject("Rock", objects, new Vector3(1, 0, 0), 0, 1, 1, false);
+            mode<DhoStageGameMode_Normal>(normal);
+        }
+        #endregion
+    }
+}
