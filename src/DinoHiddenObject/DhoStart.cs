@@ -18,6 +18,7 @@ namespace Zensator.DinoHiddenObject
         const string k_levelPath = "02. Levels/GameLevel{0:00}-{1:00}";
 
         static Transform _prefabs;
+        static int _stage, _level;
 
         /// <summary>
         /// Builds the scene and its prefabs, then switches them on as a loaded scene would be.
@@ -247,13 +248,16 @@ namespace Zensator.DinoHiddenObject
                 go.AddComponent<JHeadUpDisplay>();
             }
 
-            prefab(k_guiPath + "InteractiveObject", new GameObject("InteractiveObject", typeof(RectTransform))).AddComponent<Image>();
+            // Dim until its prop is first opened.
+            prefab(k_guiPath + "InteractiveObject", new GameObject("InteractiveObject", typeof(RectTransform))).AddComponent<Image>().color = new Color(0.4f, 0.4f, 0.4f, 1f);
 
             buildLevels();
         }
 
         static Transform level(int stage, int number, float gameTime = 90f)
         {
+            _stage = stage;
+            _level = number;
             string path = string.Format(k_levelPath, stage, number);
             GameObject go = prefab(path, new GameObject(path.Substring(path.LastIndexOf('/') + 1)));
             go.AddComponent<DhoStageGameLevel>().Setting.GameTime = gameTime;
@@ -272,7 +276,7 @@ namespace Zensator.DinoHiddenObject
             return screen;
         }
 
-        static DhoStageObject stageObject(string name, Transform parent, Vector3 localPosition, int itemKey, int stage, int level, bool toFind = true)
+        static DhoStageObject stageObject(string name, Transform parent, Vector3 localPosition, int itemKey, bool toFind = true)
         {
             GameObject go = child(name, parent);
             go.transform.localPosition = localPosition;
@@ -282,7 +286,7 @@ namespace Zensator.DinoHiddenObject
             DhoStageObject obj = go.AddComponent<DhoStageObject>();
             obj.Setting.ItemKey = itemKey;
             obj.Setting.ToFindObject = toFind;
-            obj.Setting.TextureInfo = icon(stage, level, name);
+            obj.Setting.TextureInfo = icon(_stage, _level, name);
             return obj;
         }
 
@@ -298,12 +302,80 @@ namespace Zensator.DinoHiddenObject
             // 1-1 Normal: two apples, a banana and a carrot to find, and a rock that is not a target.
             Transform normal = level(1, 1);
             Transform objects = screen(normal, 0, k_fullScreen).transform;
-            stageObject("Apple", objects, new Vector3(-2, 1, 0), 101, 1, 1);
-            stageObject("Apple", objects, new Vector3(2, -1, 0), 101, 1, 1);
-            stageObject("Banana", objects, new Vector3(0, 1.5f, 0), 102, 1, 1);
-            stageObject("Carrot", objects, new Vector3(-1, -1.5f, 0), 103, 1, 1);
-            stageObject("Rock", objects, new Vector3(1, 0, 0), 0, 1, 1, false);
+            stageObject("Apple", objects, new Vector3(-2, 1, 0), 101);
+            stageObject("Apple", objects, new Vector3(2, -1, 0), 101);
+            stageObject("Banana", objects, new Vector3(0, 1.5f, 0), 102);
+            stageObject("Carrot", objects, new Vector3(-1, -1.5f, 0), 103);
+            stageObject("Rock", objects, new Vector3(1, 0, 0), 0, false);
             mode<DhoStageGameMode_Normal>(normal);
+
+            // 1-2 Interactive: milk in the fridge, bread in the box (each behind its prop), an egg in the open.
+            Transform interactive = level(1, 2);
+            Transform room = screen(interactive, 0, k_fullScreen).transform;
+            Transform props = child("InteractiveObjects", room).transform;
+            foreach (var (prop, item, key, x) in new[] { ("Fridge", "Milk", 104, -2f), ("Box", "Bread", 105, 2f) })
+            {
+                GameObject go = child(prop, props);
+                go.transform.localPosition = new Vector3(x, 0, 0);
+                go.AddComponent<BoxCollider>();
+                go.AddComponent<Animator>();
+                DhoStageInteractive holder = go.AddComponent<DhoStageInteractive>();
+                stageObject(item, go.transform, new Vector3(0, 0, 1), key).Setting.InteractiveObject = holder;
+            }
+            stageObject("Egg", room, new Vector3(0, -1.5f, 0), 106);
+            mode<DhoStageGameMode_Interactive>(interactive);
+
+            // 1-3 Patrol: a dinosaur walks round three points and thinks of the object to find.
+            Transform patrol = level(1, 3);
+            DhoStageGameScreen field = screen(patrol, 0, k_fullScreen);
+            stageObject("Cheese", field.transform, new Vector3(-2, 1, 0), 107);
+            stageObject("Fish", field.transform, new Vector3(2, 1, 0), 108);
+            stageObject("Grape", field.transform, new Vector3(0, -1.5f, 0), 109);
+            GameObject dino = child("Dino", field.transform);
+            dino.AddComponent<Animator>();
+            child("Bone_HUD", dino.transform).transform.localPosition = new Vector3(0, 1, 0);
+            Transform points = child("PatrolPoints", patrol).transform;
+            foreach (Vector3 p in new[] { new Vector3(-2, 0, 1), new Vector3(2, 0, 1), new Vector3(0, 0, 3) })
+                child("Point", points).transform.localPosition = p;
+            GameObject speech = prefab(k_guiPath + "Speach", new GameObject("Speach", typeof(RectTransform)));
+            speech.AddComponent<Canvas>();
+            image("Image", speech.transform);
+            DhoStageGameMode_Patrol patrolMode = mode<DhoStageGameMode_Patrol>(patrol);
+            patrolMode.PatrolModeSetting.MoveTarget = dino.transform;
+            patrolMode.PatrolModeSetting.ToPatrolPoints = points;
+            patrolMode.UISetting.Prefab_Speach = speech;
+            patrolMode.UISetting.SceneCamera = field.UnityCamera;
+
+            // 1-4 Match: two pairs share an ObjectId each; the banana has no pair.
+            Transform match = level(1, 4);
+            Transform table = screen(match, 0, k_fullScreen).transform;
+            foreach (var (name, key, id, x, y) in new[] { ("Watermelon", 110, 1, -2f, 1f), ("Apple", 101, 2, 2f, 1f), ("Watermelon", 110, 1, 2f, -1f), ("Apple", 101, 2, -2f, -1f), ("Banana", 102, 3, 0f, 0f) })
+                stageObject(name, table, new Vector3(x, y, 0), key).Setting.ObjectId = id;
+            mode<DhoStageGameMode_Match>(match).MatchObjectMaxID = 2;
+
+            // 1-5 DualScreen: the left and right halves of the screen; every name stands on the right.
+            Transform dual = level(1, 5);
+            Transform screens = child("Screens", dual).transform;
+            Transform left = screen(screens, 0, new Rect(0, 0, 0.5f, 1)).transform;
+            Transform right = screen(screens, 1, new Rect(0.5f, 0, 0.5f, 1)).transform;
+            stageObject("Cup", left, new Vector3(-1, 1, 0), 111);
+            stageObject("Cup", right, new Vector3(1, -1, 0), 111);
+            stageObject("Hat", right, new Vector3(-1, 1, 0), 112);
+            mode<DhoStageGameMode_DualScreen>(dual);
+
+            // 2-1 Silhouette: every renderer takes the silhouette material.
+            Transform silhouette = level(2, 1);
+            Transform town = screen(silhouette, 0, k_fullScreen).transform;
+            foreach (var (name, key, x) in new[] { ("Doctor", 201, -2f), ("Firefighter", 202, 0f), ("Chef", 204, 2f) })
+                stageObject(name, town, new Vector3(x, 0, 0), key).gameObject.AddComponent<MeshRenderer>();
+            mode<DhoStageGameMode_Silhouette>(silhouette).NormalModeSetting.Materials = new[] { Resources.Load<Material>("Materials/Silhouette") };
+
+            // 2-2 ColorPalette: each job has its own colour.
+            Transform palette = level(2, 2);
+            Transform street = screen(palette, 0, k_fullScreen).transform;
+            foreach (var (name, key, color, x) in new[] { ("PoliceOfficer", 203, eColorType.Blue, -2f), ("Teacher", 205, eColorType.Green, 0f), ("Painter", 206, eColorType.Red, 2f) })
+                stageObject(name, street, new Vector3(x, 0, 0), key).Setting.ColorType = color;
+            mode<DhoStageGameMode_ColorPalette>(palette);
         }
         #endregion
     }
