@@ -88,7 +88,7 @@ namespace Zensator
             if (type == typeof(float))
                 return float.Parse(text, CultureInfo.InvariantCulture);
             if (type == typeof(bool))
-                return text == "1" || bool.Parse(text);
+                return bool.Parse(text);
             if (type.IsEnum)
                 return Enum.Parse(type, text, true);
 

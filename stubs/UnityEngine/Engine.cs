@@ -27,7 +27,6 @@ namespace UnityEngine
     {
         public static string dataPath { get; internal set; } = "Assets";
         public static string absoluteURL { get; internal set; } = "";
-        public static bool isPlaying { get { return true; } }
 
         public static void Quit()
         {
@@ -54,7 +53,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Player.Write(message?.ToString()); }
-        public static void LogWarning(object message) { Player.Write("[Warning] " + message); }
         public static void LogError(object message) { Player.Write("[Error] " + message); }
         public static void LogException(Exception e) { Player.Write("[Exception] " + e); }
     }
@@ -139,7 +137,6 @@ namespace UnityEngine
         public static void ReleaseMouse(int button) { Input.s_Held[button] = false; Input.s_Up[button] = true; }
         public static void Scroll(float delta) { Input.mouseScrollDelta = new Vector2(0f, delta); }
         public static void PressKey(KeyCode key) { Input.s_KeysDown.Add(key); }
-        public static void SetTouchCount(int count) { Input.touchCount = count; }
 
         static void ClearFrameInput()
         {

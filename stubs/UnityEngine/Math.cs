@@ -14,11 +14,9 @@ namespace UnityEngine
         public static float Clamp(float value, float min, float max) { return value < min ? min : (value > max ? max : value); }
         public static int Clamp(int value, int min, int max) { return value < min ? min : (value > max ? max : value); }
         public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
         public static float InverseLerp(float a, float b, float value) { return a != b ? Clamp01((value - a) / (b - a)) : 0f; }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Abs(float f) { return Math.Abs(f); }
     }
 
     public static class Random
@@ -296,14 +294,13 @@ namespace UnityEngine
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
     }
 
-    // Only the linear part and the translation of an affine transform.
+    // Only the linear part of an affine transform.
     public struct Matrix4x4
     {
-        Vector3 _c0, _c1, _c2, _t;
+        Vector3 _c0, _c1, _c2;
 
-        internal Matrix4x4(Vector3 c0, Vector3 c1, Vector3 c2, Vector3 t) { _c0 = c0; _c1 = c1; _c2 = c2; _t = t; }
+        internal Matrix4x4(Vector3 c0, Vector3 c1, Vector3 c2) { _c0 = c0; _c1 = c1; _c2 = c2; }
 
         public Vector3 MultiplyVector(Vector3 v) { return _c0 * v.x + _c1 * v.y + _c2 * v.z; }
-        public Vector3 MultiplyPoint(Vector3 p) { return MultiplyVector(p) + _t; }
     }
 }

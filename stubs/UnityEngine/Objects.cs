@@ -229,7 +229,7 @@ namespace UnityEngine
 
         public Matrix4x4 worldToLocalMatrix
         {
-            get { return new Matrix4x4(InverseTransformVector(Vector3.right), InverseTransformVector(Vector3.up), InverseTransformVector(Vector3.forward), InverseTransformPoint(Vector3.zero)); }
+            get { return new Matrix4x4(InverseTransformVector(Vector3.right), InverseTransformVector(Vector3.up), InverseTransformVector(Vector3.forward)); }
         }
 
         public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
