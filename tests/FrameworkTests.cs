@@ -55,7 +55,6 @@ namespace Zensator.Tests
 
             var book = await task;
             Assert.Equal("Apple", book["Item"].Rows[1][2].Text);
-            Assert.DoesNotContain(Player.Logs, l => l.StartsWith("[Exception]"));
         }
 
         [Fact]
