@@ -158,6 +158,10 @@ namespace Zensator.Tests
         public void ColorPalette_FindsOnlyTargetsOfThePickedColour()
         {
             StartPlaying(2, 2);
+            DhoWindow_StageTutorial.Instance.SetStageTutorial();
+            Assert.StartsWith("Tutorial_ColorPalette", DhoWindow_StageTutorial.Instance.GetComponentInChildren<DhoStageTutorial>().name);
+            DhoWindow_StageTutorial.Instance.GetComponentInChildren<DhoStageTutorial>().Close();
+            Player.RunFrame();
             Window.OnClick_ColorPalette((int)eColorType.Green);
             Tap(Objects("Painter")[0]);
             Assert.False(Objects("Painter")[0].UserFound);

@@ -144,6 +144,9 @@ namespace Zensator.Tests
             Player.RunSeconds(1f);
             Assert.True(Window.Popup_Pause.Root.activeSelf);
             Assert.Equal(timer, DhoNetDataCenter.GameTimer);
+            Tap(Objects("Carrot")[0]);
+            Assert.False(Objects("Carrot")[0].UserFound);
+            Assert.Equal(0, DhoNetDataCenter.Score);
 
             Window.OnClickPause_Close();
             Player.RunSeconds(1f);

@@ -100,9 +100,17 @@ namespace Zensator.DinoHiddenObject
         static GameObject popup(string name, Transform parent)
         {
             GameObject go = ui(name, parent, false);
-            go.AddComponent<Image>();
+            cover(go.AddComponent<Image>());
             text("Title", go.transform, name);
             return go;
+        }
+
+        // Covers the screen, so that the UI raycast stops every tap beneath it.
+        static Image cover(Image image)
+        {
+            image.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            ((RectTransform)image.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            return image;
         }
 
         static GameObject prefab(string path, GameObject go)
@@ -174,9 +182,7 @@ namespace Zensator.DinoHiddenObject
             window.Popup_DescriptionItem.Root = description;
 
             // Covers the screen so that no tap reaches the level before the description opens.
-            Image clickBlock = image("ClickBlock", go.transform, false);
-            clickBlock.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-            ((RectTransform)clickBlock.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            Image clickBlock = cover(image("ClickBlock", go.transform, false));
             window.Popup_DescriptionItem.ClickBlock = clickBlock.gameObject;
 
             // Its OnDisable is what sets a level playing after the first click.
@@ -207,9 +213,12 @@ namespace Zensator.DinoHiddenObject
         static void buildTutorialWindow(Transform canvas)
         {
             DhoWindow_StageTutorial window = ui("DhoWindow_StageTutorial", canvas).AddComponent<DhoWindow_StageTutorial>();
-            window.Setting.Tutorials = new GameObject[(int)DhoWindow_StageTutorial.TutoType.Max];
-            for (int i = 0; i < window.Setting.Tutorials.Length; i++)
+            // One per TutoType, and ColorPalette's, which has none, in the slot at Max.
+            int max = (int)DhoWindow_StageTutorial.TutoType.Max;
+            window.Setting.Tutorials = new GameObject[max + 1];
+            for (int i = 0; i < max; i++)
                 window.Setting.Tutorials[i] = tutorial("Tutorial_" + (DhoWindow_StageTutorial.TutoType)i);
+            window.Setting.Tutorials[max] = tutorial("Tutorial_" + eGameMode.ColorPalette);
             window.Setting.Lobby_Tutorial = tutorial("Tutorial_Lobby");
         }
 
@@ -217,6 +226,7 @@ namespace Zensator.DinoHiddenObject
         static GameObject tutorial(string name)
         {
             GameObject go = prefab(k_guiPath + "Tutorials/" + name, new GameObject(name, typeof(RectTransform)));
+            cover(go.AddComponent<Image>());
             DhoStageTutorial tutorial = go.AddComponent<DhoStageTutorial>();
             tutorial.Setting.Contants = ui("Contants", go.transform);
             tutorial.Setting.Dots = ui("Dots", go.transform);
