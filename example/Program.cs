@@ -1,5 +1,5 @@
-// The host's part only: it starts the stand-in engine with Application.dataPath at Assets/, calls
-// the game's start, and runs frames while it reads commands from standard input:
+// The host's part only: it starts the stand-in engine with Application.dataPath at Assets/ and the
+// page URL from the optional first argument, calls the game's start, and runs frames while it reads commands from standard input:
 //   wait SECONDS | call Type.Method [args] | tap NAME | tap X Y | drag X1 Y1 X2 Y2 [button]
 //   scroll D | key NAME | screen | quit
 // A GameObject argument names an object under the canvas, one whose parent is active first.
@@ -14,10 +14,12 @@ using Zensator.DinoHiddenObject;
 
 static class Program
 {
-    static int Main()
+    static int Main(string[] args)
     {
         Player.EchoLog = true;
         Player.SetDataPath(FindAssets());
+        if (args.Length > 0)
+            Player.SetAbsoluteURL(args[0]);
         DhoStart.Build();
         Player.RunFrame();
 
@@ -76,7 +78,9 @@ static class Program
         case "drag":
             int button = w.Length > 5 ? int.Parse(w[5]) : 0;
             Vector3 from = new Vector3(Number(w[1]), Number(w[2])), to = new Vector3(Number(w[3]), Number(w[4]));
+            // A real mouse reaches the start point before it presses.
             Player.SetMouse(from);
+            Player.RunFrame();
             Player.PressMouse(button);
             Player.RunFrame();
             for (int i = 1; i <= 10; i++)
