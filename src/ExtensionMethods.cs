@@ -28,8 +28,8 @@ namespace Zensator {
         /// <summary>
         /// Raises the entity event of that name on the component's GameObject.
         /// </summary>
-        public static void ExecuteEvent( this Component component, string eventName, params object[] args ) {
-            JEventHandler.ExecuteEvent( component.gameObject, eventName, args );
+        public static void ExecuteEvent( this Component component, string eventName ) {
+            JEventHandler.ExecuteEvent( component.gameObject, eventName );
         }
     }
 }

@@ -4,9 +4,9 @@ namespace Zensator
 
     public static class JLogger
     {
-        public static void Write(string format, params object[] args)
+        public static void Write(string message)
         {
-            Debug.Log(args.Length > 0 ? string.Format(format, args) : format);
+            Debug.Log(message);
         }
 
         public static void ColorWrite(eLogColor color, string format, params object[] args)

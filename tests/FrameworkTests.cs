@@ -37,10 +37,12 @@ namespace Zensator.Tests
             Assert.Equal(new[] { 1.5f, 2f }, apple.Params);
             Assert.Null(DhoDataInfoManager.FindItem(103));
 
-            // Without the spreadsheet, the second start reads the cache.
-            File.Delete(Path.Combine(dir, "DataTable.xlsx"));
+            // Once the cache is there, it wins over the spreadsheet: nothing is imported or written.
+            byte[] cache = File.ReadAllBytes(Path.Combine(dir, "DataTable.txt"));
+            File.Copy(TestData("DataTable.xlsx"), Path.Combine(dir, "DataTable.xlsx"), true);
             DhoDataInfoManager.LoadAll(bin);
-            Assert.Equal("바나나", DhoDataInfoManager.FindItem(102).NameKR);
+            Assert.Equal(cache, File.ReadAllBytes(Path.Combine(dir, "DataTable.txt")));
+            Assert.Equal(new[] { 101, 102 }, DhoDataInfoManager.ItemDatas.Keys);
         }
 
         [Fact]
@@ -53,8 +55,10 @@ namespace Zensator.Tests
                 await Task.Delay(1);
             }
 
+            Assert.True(task.IsCompleted);
             var book = await task;
             Assert.Equal("Apple", book["Item"].Rows[1][2].Text);
+            Assert.DoesNotContain(Player.Logs, l => l.StartsWith("[Exception]"));
         }
 
         [Fact]
@@ -98,19 +102,19 @@ namespace Zensator.Tests
         {
             var mover = new GameObject("Mover").AddComponent<Mover>();
             var got = new List<string>();
-            mover.RegisterEntityEvent<int>("Hit", n => got.Add("hit" + n));
+            mover.RegisterEntityEvent("Hit", () => got.Add("hit"));
             mover.RegisterGlobalEvent("Tick", () => got.Add("tick"));
             mover.RegisterGlobalEvent("Kept", () => got.Add("kept"), eEntityEventAutoRemove.Never);
 
-            mover.ExecuteEvent("Hit", 3);
+            mover.ExecuteEvent("Hit");
             JEventHandler.ExecuteEvent("Tick");
             mover.gameObject.SetActive(false);
-            mover.ExecuteEvent("Hit", 4);
+            mover.ExecuteEvent("Hit");
             JEventHandler.ExecuteEvent("Tick");
             JEventHandler.ExecuteEvent("Kept");
             JEventHandler.UnregisterEvent("Kept");
 
-            Assert.Equal(new[] { "hit3", "tick", "kept" }, got);
+            Assert.Equal(new[] { "hit", "tick", "kept" }, got);
             Assert.Equal(14, mover.InvokeMethod("Twice", 7));
             Assert.True(mover.HasMethod("Twice"));
         }

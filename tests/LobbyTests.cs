@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -13,25 +12,15 @@ namespace Zensator.Tests
         GameObject OpenPopup => Popups.Single(p => p.activeSelf);
 
         [Fact]
-        public void Start_LoadsTheItemTableAndOpensTheLobby()
+        public void Start_OpensTheLobbyWithItsMusicAndNoPopup()
         {
             StartGame();
 
-            string cache = Path.Combine(DataPath, "Data/00. DataInfo/DataTable.txt");
-            Assert.True(File.Exists(cache));
-            Assert.Equal("사과", DhoDataInfoManager.FindItem(101).NameKR);
             Assert.True(Active(DhoRoot.Instance.Scene_Lobby.gameObject));
             Assert.False(Active(DhoRoot.Instance.Scene_MainGame.gameObject));
             Assert.True(Active(Lobby.gameObject));
             Assert.All(Popups, p => Assert.False(p.activeSelf));
             Assert.Equal("Sounds/Lobby", Bgm);
-
-            // A later start reads the cache, even without the spreadsheet.
-            Player.Reset();
-            File.Delete(Path.Combine(DataPath, "Data/00. DataInfo/DataTable.xlsx"));
-            DhoStart.Build();
-            Player.RunFrame();
-            Assert.Equal("화가", DhoDataInfoManager.FindItem(206).NameKR);
         }
 
         [Fact]

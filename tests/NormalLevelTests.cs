@@ -80,7 +80,9 @@ namespace Zensator.Tests
             Assert.Equal("<color=#000000>2</color>/2", SlotCount("Apple"));
             Assert.True(Slot("Apple").GetChild(2).gameObject.activeSelf);
             Assert.Contains("[NetworkManager] StageClear 1-1", Player.Logs);
-            Assert.False(StarDataManager.Instance.CheckNewRecord(0, 0, 0, DhoNetDataCenter.StarCount(80)));
+            // The clear recorded three stars; a lower count neither beats nor replaces them.
+            Assert.False(StarDataManager.Instance.CheckNewRecord(0, 0, 0, 2));
+            Assert.False(StarDataManager.Instance.CheckNewRecord(0, 0, 0, 3));
             Assert.Equal(eGameState.Result, DhoNetDataCenter.GameState);
 
             Player.RunSeconds(1.9f);

@@ -264,13 +264,13 @@ namespace Zensator.DinoHiddenObject
             buildLevels();
         }
 
-        static Transform level(int stage, int number, float gameTime = 90f)
+        static Transform level(int stage, int number)
         {
             _stage = stage;
             _level = number;
             string path = string.Format(k_levelPath, stage, number);
             GameObject go = prefab(path, new GameObject(path.Substring(path.LastIndexOf('/') + 1)));
-            go.AddComponent<DhoStageGameLevel>().Setting.GameTime = gameTime;
+            go.AddComponent<DhoStageGameLevel>();
             return go.transform;
         }
 

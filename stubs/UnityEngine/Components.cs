@@ -60,11 +60,10 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime) { statePlayed = stateName; }
     }
 
-    // Keeps its clip, volume and loop and logs what it plays.
+    // Keeps its clip and loop and logs what it plays.
     public sealed class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
 
         public void Play() { Debug.Log($"[Audio] {clip?.name}{(loop ? " (loop)" : "")}"); }
@@ -82,20 +81,16 @@ namespace UnityEngine
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
 
-    public class Collider : Component
-    {
-        public bool enabled = true;
-    }
+    public class Collider : Component { }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         // Distance along the ray to the box's surface, or -1 for a miss (a ray that starts inside misses).
         internal float Intersect(Ray ray)
         {
-            Vector3 o = transform.InverseTransformPoint(ray.origin) - center, d = transform.InverseTransformVector(ray.direction);
+            Vector3 o = transform.InverseTransformPoint(ray.origin), d = transform.InverseTransformVector(ray.direction);
             float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, hs = { size.x / 2f, size.y / 2f, size.z / 2f };
             float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
@@ -130,7 +125,7 @@ namespace UnityEngine
             var hits = new List<RaycastHit>();
             foreach (var box in Object.FindObjectsOfType<BoxCollider>())
             {
-                if (!box.enabled || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+                if ((layerMask & (1 << box.gameObject.layer)) == 0) continue;
                 float dist = box.Intersect(ray);
                 if (dist >= 0f && dist <= maxDistance)
                     hits.Add(new RaycastHit { collider = box, distance = dist, point = ray.origin + ray.direction * dist });
@@ -179,23 +174,27 @@ namespace UnityEngine
 
     public class AsyncOperation
     {
-        volatile bool m_IsDone;
-        bool m_Raised;
+        volatile bool m_WorkDone;
+        bool m_IsDone;
         Action<AsyncOperation> m_Completed;
 
-        public bool isDone { get { return m_IsDone; } }
-        internal void SetDone() { m_IsDone = true; }
+        // Turns true on the main loop as completed is raised. One that no handler waits for is done
+        // as soon as its work is, so that a loop that blocks the main thread on it ends.
+        public bool isDone { get { return m_IsDone || (m_WorkDone && m_Completed == null); } }
+        internal bool workDone { get { return m_WorkDone; } }
+        internal void SetWorkDone() { m_WorkDone = true; }
 
-        // Raised on the main loop after isDone; a handler added later is called at once.
+        // A handler added once it is done is called at once.
         public event Action<AsyncOperation> completed
         {
-            add { if (m_Raised) value(this); else m_Completed += value; }
+            add { if (m_IsDone) value(this); else m_Completed += value; }
             remove { m_Completed -= value; }
         }
 
+        // The main loop's step, once the work is done.
         internal void RaiseCompleted()
         {
-            m_Raised = true;
+            m_IsDone = true;
             try { m_Completed?.Invoke(this); }
             catch (Exception e) { Debug.LogException(e); }
         }

@@ -13,8 +13,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; } = 1f / 60f;
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Screen
@@ -117,8 +115,6 @@ namespace UnityEngine
             lock (s_Requests) s_Requests.Clear();
             Logs.Clear();
             QuitRequested = false;
-            Time.time = 0f;
-            Time.frameCount = 0;
             Application.absoluteURL = "";
             Screen.width = 1280;
             Screen.height = 720;
@@ -160,8 +156,6 @@ namespace UnityEngine
         public static void RunFrame(float deltaTime = 1f / 60f)
         {
             Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
-            Time.frameCount++;
 
             var behaviours = AllGameObjects().Where(g => g.activeInHierarchy)
                 .SelectMany(g => g.m_Components).OfType<MonoBehaviour>().ToList();
@@ -179,8 +173,8 @@ namespace UnityEngine
             Networking.UnityWebRequestAsyncOperation[] done;
             lock (s_Requests)
             {
-                done = s_Requests.Where(r => r.isDone).ToArray();
-                s_Requests.RemoveAll(r => r.isDone);
+                done = s_Requests.Where(r => r.workDone).ToArray();
+                s_Requests.RemoveAll(r => r.workDone);
             }
             foreach (var r in done) r.RaiseCompleted();
 
@@ -452,15 +446,13 @@ namespace UnityEngine
     {
         readonly string m_Path;
 
-        public TextAsset(string text) { this.text = text; }
-        TextAsset(string path, bool file) { m_Path = path; name = System.IO.Path.GetFileNameWithoutExtension(path); }
+        TextAsset(string path) { m_Path = path; name = System.IO.Path.GetFileNameWithoutExtension(path); }
 
         /// <summary>Stand-in only: a text asset whose file is read each time it is asked for.</summary>
-        public static TextAsset FromFile(string path) { return new TextAsset(path, true); }
+        public static TextAsset FromFile(string path) { return new TextAsset(path); }
 
-        public byte[] bytes { get { return m_Path != null ? System.IO.File.ReadAllBytes(m_Path) : System.Text.Encoding.UTF8.GetBytes(text); } }
-        public string text { get { return m_Path != null ? System.IO.File.ReadAllText(m_Path) : m_Text; } private set { m_Text = value; } }
-        string m_Text;
+        public byte[] bytes { get { return System.IO.File.ReadAllBytes(m_Path); } }
+        public string text { get { return System.IO.File.ReadAllText(m_Path); } }
     }
     #endregion
 }

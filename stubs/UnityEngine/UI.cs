@@ -28,7 +28,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
     }
 
     public class Image : Graphic
@@ -41,10 +40,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class InputField : Behaviour
-    {
-        public string text = "";
-    }
+    public class InputField : Behaviour { }
 
     public class ScrollRect : Behaviour
     {
@@ -87,10 +83,7 @@ namespace UnityEngine.EventSystems
         public PointerEventData(EventSystem eventSystem) { }
     }
 
-    public struct RaycastResult
-    {
-        public GameObject gameObject;
-    }
+    public struct RaycastResult { }
 
     public class EventSystem : MonoBehaviour
     {
@@ -103,11 +96,11 @@ namespace UnityEngine.EventSystems
         {
             foreach (var g in FindObjectsOfType<Graphic>().Reverse())
             {
-                if (!g.enabled || !g.raycastTarget || !(g.transform is RectTransform rt)) continue;
+                if (!g.enabled || !(g.transform is RectTransform rt)) continue;
                 Vector3 p = rt.position, s = rt.lossyScale;
                 float w = rt.sizeDelta.x * s.x, h = rt.sizeDelta.y * s.y;
                 if (w > 0f && h > 0f && System.Math.Abs(eventData.position.x - p.x) <= w / 2f && System.Math.Abs(eventData.position.y - p.y) <= h / 2f)
-                    raycastResults.Add(new RaycastResult { gameObject = g.gameObject });
+                    raycastResults.Add(new RaycastResult());
             }
         }
 
