@@ -17,6 +17,15 @@ namespace Zensator
             return Interlocked.Increment(ref s_lastId);
         }
 
+        /// <summary>
+        /// Sizes a UI object to the whole screen, centred on it.
+        /// </summary>
+        public static void FitToScreen(RectTransform rect)
+        {
+            rect.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
+            rect.sizeDelta = new Vector2(Screen.width, Screen.height);
+        }
+
         public static void ResetTransform(Transform transform, bool scale = true)
         {
             transform.localPosition = Vector3.zero;

@@ -55,8 +55,7 @@ namespace Zensator
                 Canvas canvas = FindObjectOfType<Canvas>();
                 if (canvas != null)
                     go.transform.SetParent(canvas.transform, false);
-                go.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-                ((RectTransform)go.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+                JUtil.FitToScreen((RectTransform)go.transform);
                 _cover = go.AddComponent<Image>();
                 _cover.color = new Color(0, 0, 0, 0);
             }

@@ -108,8 +108,7 @@ namespace Zensator.DinoHiddenObject
         // Covers the screen, so that the UI raycast stops every tap beneath it.
         static Image cover(Image image)
         {
-            image.transform.position = new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-            ((RectTransform)image.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
+            JUtil.FitToScreen((RectTransform)image.transform);
             return image;
         }
 
