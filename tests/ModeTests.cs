@@ -41,10 +41,17 @@ namespace Zensator.Tests
             Player.RunSeconds(5.1f);
             Assert.Equal(eAnimationState.Close, fridge.Setting.AniState);
 
-            // Not tied to a prop: counts at once.
+            // Not tied to a prop: counts at once; a non-target never does.
             Window.OnClickDescriptionItem_Close();
             Tap(Objects("Egg")[0]);
             Assert.Equal(20, DhoNetDataCenter.Score);
+            Player.RunSeconds(1f);
+            Window.OnClickDescriptionItem_Close();
+            Tap(Objects("Chair")[0]);
+            Player.RunSeconds(1f);
+            Assert.False(Objects("Chair")[0].UserFound);
+            Assert.Equal(20, DhoNetDataCenter.Score);
+            Assert.False(Window.Popup_DescriptionItem.Root.activeSelf);
         }
 
         [Fact]
@@ -181,6 +188,7 @@ namespace Zensator.Tests
             Player.RunSeconds(1f);
             Assert.True(Active(Lobby.StagePopup.Root));
             Assert.False(Active(DhoRoot.Instance.Scene_MainGame.gameObject));
+            Assert.Equal(5, DhoNetDataCenter.GameLevel);
         }
     }
 }

@@ -40,10 +40,15 @@ namespace Zensator.Tests
             StartPlaying(1, 1);
             NetworkManager.isGuestLogin = false;
             var apples = Objects("Apple");
+            // A screen switched off and on again keeps its HUDs.
+            Screen().gameObject.SetActive(false);
+            Screen().gameObject.SetActive(true);
+            Player.RunFrame();
 
             Tap(apples[0]);
             Assert.False(apples[0].gameObject.activeSelf);
-            Assert.True(Screen().GetHeadUpDisplay(eHeadUpDisplayType.O).gameObject.activeSelf);
+            var hud = Screen().GetHeadUpDisplay(eHeadUpDisplayType.O);
+            Assert.True(hud && hud.gameObject.activeSelf);
             Assert.Equal(10, DhoNetDataCenter.Score);
             Assert.Equal("<color=#0000FF>1</color>/2", SlotCount("Apple"));
             Assert.Equal("3", ObjectCount);
@@ -170,6 +175,9 @@ namespace Zensator.Tests
         public void Hint_HighlightsRemainingTargetsAndFadesOverFiveSeconds()
         {
             StartPlaying(1, 1);
+            // A target without a Highlighter is passed over.
+            UnityEngine.Object.Destroy(Objects("Apple")[0].GetComponent<Highlighter>());
+            Player.RunFrame();
             Window.HintButtonClick();
             var highlighter = Objects("Carrot")[0].GetComponent<Highlighter>();
             Assert.True(highlighter.constant);

@@ -164,16 +164,14 @@ namespace Zensator.DinoHiddenObject
         
         public bool OpenNextLevel()
         {
-            // The level number is incremented before the check, so on failure it stays one past
-            // MaxLevelPerStage.
-            DhoNetDataCenter.GameLevel++;
-            
-            if (DhoNetDataCenter.GameLevel > Root.GameSetting.MaxLevelPerStage)
+            // On the last level the level number stays as it is.
+            if (DhoNetDataCenter.GameLevel >= Root.GameSetting.MaxLevelPerStage)
             {
                 Debug.Log("Last Level");
                 return false;
             }
             
+            DhoNetDataCenter.GameLevel++;
             OpenLevel(DhoNetDataCenter.Stage, DhoNetDataCenter.GameLevel);
             return true;
         }

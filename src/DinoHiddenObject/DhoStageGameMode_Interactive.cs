@@ -64,8 +64,10 @@ namespace Zensator.DinoHiddenObject
         {
             bool result = false;
 
-            // Throws on a null pick; objects not tied to a prop count at once, while tied ones
-            // count only while their prop is Open.
+            // Throws on a null pick; non-targets and found objects never count. Objects not tied
+            // to a prop count at once, while tied ones count only while their prop is Open.
+            if (!selectedObject.ToFindObject || selectedObject.UserFound)
+                return result;
             if (!selectedObject.InteractiveObject)
             {
                 selectedObject.OnUserFound();

@@ -203,21 +203,15 @@ namespace Zensator.DinoHiddenObject
 
                 if(HudSpeach.transform.GetChild(0))
                 {
-                    // Wrap is checked before skipping found objects, so the skip count below can
-                    // still push Index past the end.
                     if (UISetting.Index > FindObjects.Length - 1)
                     {
                         UISetting.Index = 0;
                     }
 
-                    // Index is advanced once for every found object in the whole list, not only
-                    // for those in front of it.
-                    for(int i = 0; i < FindObjects.Length; i++)
+                    // Found objects from Index on are skipped, wrapping at the end of the list.
+                    for(int i = 0; i < FindObjects.Length && FindObjects[UISetting.Index].UserFound; i++)
                     {
-                        if (FindObjects[i].UserFound)
-                        {
-                            UISetting.Index++;
-                        }
+                        UISetting.Index = (UISetting.Index + 1) % FindObjects.Length;
                     }
                     HudSpeach.transform.GetChild(0).GetComponent<Image>().sprite = FindObjects[UISetting.Index].GetComponent<DhoStageObject>().Setting.TextureInfo;
                 }

@@ -93,10 +93,10 @@ namespace Zensator.DinoHiddenObject
             }
 
         }
-        public virtual void OnDisable()
+        public virtual void OnDestroy()
         {
-            // The null-conditional lets this run during teardown, when the manager singleton may
-            // already be gone.
+            // The HUDs are built once, in Awake, so they go with the screen. The null-conditional
+            // lets this run during teardown, when the manager singleton may already be gone.
             JSingleton<JHeadUpDisplayManager>.Instance?.DestroyHudCanvas(_hudCanvas);
             for (int i = 0; i < _defaultHeadUpDisplays.Length; i++)
                 Destroy(_defaultHeadUpDisplays[i]);
@@ -169,10 +169,9 @@ namespace Zensator.DinoHiddenObject
              }
             for (int i = 0; i < ToFindObjects.Length; i++)
             {
-                // The first object without a Highlighter stops the whole loop and leaves Hinting
-                // true.
+                // An object without a Highlighter is skipped.
                 if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() == null)
-                    return;
+                    continue;
 
                 if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() && ToFindObjects[i].GetComponent<DhoStageObject>().ObjectId <= maxobj)
                 {

@@ -318,7 +318,8 @@ namespace Zensator.DinoHiddenObject
             stageObject("Rock", objects, new Vector3(1, 0, 0), 0, false);
             mode<DhoStageGameMode_Normal>(normal);
 
-            // 1-2 Interactive: milk in the fridge, bread in the box (each behind its prop), an egg in the open.
+            // 1-2 Interactive: milk in the fridge, bread in the box (each behind its prop), an egg in the open,
+            // and a chair that is not a target.
             Transform interactive = level(1, 2);
             Transform room = screen(interactive, 0, k_fullScreen).transform;
             Transform props = child("InteractiveObjects", room).transform;
@@ -332,6 +333,7 @@ namespace Zensator.DinoHiddenObject
                 stageObject(item, go.transform, new Vector3(0, 0, 1), key).Setting.InteractiveObject = holder;
             }
             stageObject("Egg", room, new Vector3(0, -1.5f, 0), 106);
+            stageObject("Chair", room, new Vector3(0, 1.5f, 0), 0, false);
             mode<DhoStageGameMode_Interactive>(interactive);
 
             // 1-3 Patrol: a dinosaur walks round three points and thinks of the object to find.

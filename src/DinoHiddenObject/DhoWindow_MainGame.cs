@@ -719,7 +719,7 @@ namespace Zensator.DinoHiddenObject
                 {
                     if (child.name.CompareTo(itemName) == 0)
                     {
-                        child.GetComponentInChildren<Text>().text = $"<color=#000000>{toFindObjectsCurCount[itemName]}</color>/{toFindObjectsMaxCount[itemName]}";
+                        child.GetComponentInChildren<Text>(true).text = $"<color=#000000>{toFindObjectsCurCount[itemName]}</color>/{toFindObjectsMaxCount[itemName]}";
                         child.GetChild(2).gameObject.SetActive(true);
                     }
                 }

@@ -78,8 +78,8 @@ namespace Zensator.DinoHiddenObject
 
             // The tutorial is parented under this window, so it shares its canvas and lifetime.
             Setting.CurrentTutorial = Instantiate(Setting.Tutorials[(int)tutoType], gameObject.transform);
-            // The level starts right after the tutorial appears; DestroyStageTutorial pauses it
-            // again when the tutorial closes.
+            // PlayLevel freezes the level while the tutorial is up; DestroyStageTutorial's
+            // PauseLevel sets it playing again when the tutorial closes.
             DhoScene_MainGame.Instance.PlayLevel();
         }
         #endregion

@@ -16,6 +16,11 @@ namespace Zensator.DinoHiddenObject
             img_Effect = new Material(Shader.Find("Hidden/GrayShader"));
         }
 
+        private void OnDestroy()
+        {
+            Destroy(img_Effect);
+        }
+
         private void OnRenderImage(RenderTexture source, RenderTexture destination)
         {
             Graphics.Blit(source, destination, img_Effect);
