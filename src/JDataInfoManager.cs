@@ -103,7 +103,10 @@ namespace Zensator
 
         public void ReadAllJsonText(string json)
         {
+            // Deserializing runs the constructor, which would make the new object the singleton.
+            JDataInfoManager instance = _instance;
             JDataInfoManager di = JUtil.FromJson<JDataInfoManager>(json);
+            _instance = instance;
             if (_instance == null)
             {
                 _instance = di;

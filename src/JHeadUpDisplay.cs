@@ -129,14 +129,15 @@ namespace Zensator {
         }
 
         public float Timer = -1f;
+        float _dampingTime;
         /// <summary>
-        /// Needs a CanvasGroup already on the object, such as one added by SetAlpha. Timer grows
-        /// each call, and alpha only starts dropping by deltaTime per frame once Timer reaches
-        /// delyTime.
+        /// Needs a CanvasGroup already on the object, such as one added by SetAlpha. Its own time
+        /// grows each call, apart from Timer, and alpha only starts dropping by deltaTime per frame
+        /// once that time reaches delyTime.
         /// </summary>
         public void DampingAlpha(float delyTime){
-            Timer += Time.deltaTime;
-            if(delyTime > Timer)
+            _dampingTime += Time.deltaTime;
+            if(delyTime > _dampingTime)
                 return;
 
             if(gameObject.GetComponent<CanvasGroup>().alpha > 0)

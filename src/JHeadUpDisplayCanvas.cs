@@ -60,9 +60,9 @@ namespace Zensator {
                 Vector3 camPos = _camera.transform.position;
                 foreach(var hud in _huds) {
                     float dist_to_cam = (hud.transform.position - camPos).magnitude;
-                    // Alpha is 0 at or inside _fadeDistance and 1 from _fadeDistance+2 outward.
+                    // Alpha is 1 at or inside _fadeDistance and 0 from _fadeDistance+2 outward.
                     // With 10, a HUD 11 units away gets 0.5.
-                    float alpha = Mathf.InverseLerp(_fadeDistance, _fadeDistance+2, dist_to_cam);
+                    float alpha = Mathf.InverseLerp(_fadeDistance+2, _fadeDistance, dist_to_cam);
 
                     // 투명도 조절.
                     hud.SetAlpha( alpha );

@@ -101,6 +101,8 @@ namespace Zensator {
         }
 
         public async Task<JHeadUpDisplay> MakeHud( JHeadUpDisplayCanvas hudCanvas, string prefab_name, Transform targetTM, Transform parentTM = null ) {
+            if( hudCanvas == null )
+                return null;
             // The asset key is _prefabPrefix followed directly by prefab_name, so "HUD/" and "Bar"
             // give "HUD/Bar".
             GameObject hud_obj = await JAssetManager.InstantiateAsync( _prefabPrefix+prefab_name, Vector3.zero, Quaternion.identity, null, false );

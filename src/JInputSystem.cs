@@ -47,9 +47,9 @@ namespace Zensator
 
         void checkTouchEvents()
         {
-            // check invalid raw position
-            if (_mousePosition.x < 0 || _mousePosition.y < 0 ||
-                _mousePosition.x > Screen.width || _mousePosition.y > Screen.height)
+            // check invalid raw position; a release outside still counts as one
+            if ((_mousePosition.x < 0 || _mousePosition.y < 0 ||
+                _mousePosition.x > Screen.width || _mousePosition.y > Screen.height) && !Input.GetMouseButtonUp(0))
             {
                 _mouseMovement = Vector3.zero;
                 return;

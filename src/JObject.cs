@@ -125,7 +125,7 @@ namespace Zensator
 
         public virtual Vector3 LocalForwardDirection
         {
-            get { return transform.worldToLocalMatrix.MultiplyVector(transform.forward); }
+            get { return transform.localRotation * Vector3.forward; }
             set { transform.localRotation = Quaternion.LookRotation(value); }
         }
 
@@ -211,6 +211,7 @@ namespace Zensator
         {
             // current direction to destination
             Vector3 vecDest = target - LocalPosition;
+            vecDest.y = 0f;
             vecDest.Normalize();
 
             // next position after moving
@@ -271,7 +272,7 @@ namespace Zensator
             if (towards.magnitude < 0.1)
                 return;
 
-            LocalRotation = Quaternion.Slerp(LocalRotation, Quaternion.LookRotation(towards), t);
+            Rotation = Quaternion.Slerp(Rotation, Quaternion.LookRotation(towards), t);
         }
 
 

@@ -38,7 +38,8 @@ namespace Zensator {
         }
 
         void OnRequestCompleted( AsyncOperation obj ) {
-            continuation();
+            // Raised at once when the request was already done; await then goes on by itself.
+            continuation?.Invoke();
         }
     }
 }

@@ -59,6 +59,13 @@ namespace Zensator.Tests
             var book = await task;
             Assert.Equal("Apple", book["Item"].Rows[1][2].Text);
             Assert.DoesNotContain(Player.Logs, l => l.StartsWith("[Exception]"));
+
+            // A request that is already done is awaited straight through.
+            var done = UnityEngine.Networking.UnityWebRequest.Get(TestData("Items.xlsx")).SendWebRequest();
+            while (!done.isDone)
+                await Task.Delay(1);
+            Player.RunFrame();
+            await done;
         }
 
         [Fact]
@@ -95,6 +102,16 @@ namespace Zensator.Tests
             Assert.False(mover.MoveTowardsXZ(new Vector3(2, 0, 0), 1f, true));
             Assert.Equal(90f, mover.LocalRotationY, 3);
             Assert.True(mover.MoveTowardsXZ(new Vector3(2, 5, 0.05f), 0.5f, false, 1.5f));
+            mover.LocalPosition = Vector3.zero;
+            mover.MoveTowardsXZ(new Vector3(4, 3, 0), 1f);
+            Assert.Equal(new Vector3(1, 0, 0), mover.LocalPosition);
+
+            // RotateTowards turns to a world direction under a rotated parent.
+            var parent = new GameObject("Parent").transform;
+            parent.rotation = Quaternion.Euler(0, 90, 0);
+            mover.transform.SetParent(parent, false);
+            mover.RotateTowards(mover.Position + Vector3.forward, 1f);
+            Assert.Equal(0f, mover.RotationY, 3);
         }
 
         [Fact]
@@ -196,13 +213,13 @@ namespace Zensator.Tests
             Player.RunFrame();
             Assert.True(hud.transform.position.x > 640);
 
-            // A world HUD's alpha rises from 0 at the fade distance to 1 two units past it.
+            // A world HUD's alpha falls from 1 at the fade distance to 0 two units past it.
             var world = JHeadUpDisplayManager.Instance.GetHudCanvas(eHudType.World3D);
-            typeof(JHeadUpDisplayCanvas).GetField("_fadeDistance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(world, 9f);
+            typeof(JHeadUpDisplayCanvas).GetField("_fadeDistance", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(world, 9.5f);
             target.position = Vector3.zero;
             var worldHud = JHeadUpDisplayManager.Instance.MakeHud(world, "Hud_O", target).Result;
             Player.RunFrame();
-            Assert.Equal(0.5f, worldHud.GetComponent<CanvasGroup>().alpha, 2);
+            Assert.Equal(0.75f, worldHud.GetComponent<CanvasGroup>().alpha, 2);
 
             hud.Timer = 0.1f;
             Player.RunSeconds(0.2f);

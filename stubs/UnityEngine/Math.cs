@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's math types (Vector2, Vector3, Quaternion, Color, Color32, Rect, Ray,
-// Matrix4x4, Mathf, Random): plain value types with the members the game calls, written for this
+// Mathf, Random): plain value types with the members the game calls, written for this
 // project; Unity itself cannot run here.
 namespace UnityEngine
 {
@@ -283,15 +283,5 @@ namespace UnityEngine
         public Vector3 direction;
 
         public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
-    }
-
-    // Only the linear part of an affine transform.
-    public struct Matrix4x4
-    {
-        Vector3 _c0, _c1, _c2;
-
-        internal Matrix4x4(Vector3 c0, Vector3 c1, Vector3 c2) { _c0 = c0; _c1 = c1; _c2 = c2; }
-
-        public Vector3 MultiplyVector(Vector3 v) { return _c0 * v.x + _c1 * v.y + _c2 * v.z; }
     }
 }
