@@ -97,6 +97,14 @@ namespace Zensator.Tests
             Assert.Same(shown, bubble.sprite);
             Player.RunSeconds(0.2f);
             Assert.NotSame(shown, bubble.sprite);
+
+            // The bubble never thinks of a non-target.
+            Sprite stone = Objects("Stone")[0].Setting.TextureInfo;
+            for (int i = 0; i < 800; i++)
+            {
+                Player.RunFrame();
+                Assert.NotSame(stone, bubble.sprite);
+            }
         }
 
         [Fact]

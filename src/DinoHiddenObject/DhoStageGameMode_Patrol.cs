@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -117,7 +118,7 @@ namespace Zensator.DinoHiddenObject
             // without a null check.
             ActorSpeechData.Initialize(MoveTarget.gameObject);
 
-            FindObjects = StageGameScreen.GetComponentsInChildren<DhoStageObject>();
+            FindObjects = StageGameScreen.GetComponentsInChildren<DhoStageObject>().Where(m => m.ToFindObject).ToArray();
         }
 
         public void OnDisable()
@@ -197,7 +198,7 @@ namespace Zensator.DinoHiddenObject
             UISetting.TextureChageTime -= ModeTime;
             if (UISetting.TextureChageTime <= 0)
             {
-                FindObjects = StageGameScreen.GetComponentsInChildren<DhoStageObject>();
+                FindObjects = StageGameScreen.GetComponentsInChildren<DhoStageObject>().Where(m => m.ToFindObject).ToArray();
 
                 UISetting.Index++;
 

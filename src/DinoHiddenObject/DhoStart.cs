@@ -336,12 +336,14 @@ namespace Zensator.DinoHiddenObject
             stageObject("Chair", room, new Vector3(0, 1.5f, 0), 0, false);
             mode<DhoStageGameMode_Interactive>(interactive);
 
-            // 1-3 Patrol: a dinosaur walks round three points and thinks of the object to find.
+            // 1-3 Patrol: a dinosaur walks round three points and thinks of the object to find; a stone that
+            // is not a target.
             Transform patrol = level(1, 3);
             DhoStageGameScreen field = screen(patrol, 0, k_fullScreen);
             stageObject("Cheese", field.transform, new Vector3(-2, 1, 0), 107);
             stageObject("Fish", field.transform, new Vector3(2, 1, 0), 108);
             stageObject("Grape", field.transform, new Vector3(0, -1.5f, 0), 109);
+            stageObject("Stone", field.transform, new Vector3(1, -1, 0), 0, false);
             GameObject dino = child("Dino", field.transform);
             dino.AddComponent<Animator>();
             child("Bone_HUD", dino.transform).transform.localPosition = new Vector3(0, 1, 0);
