@@ -26,9 +26,9 @@ namespace Zensator.DinoHiddenObject
         }
         public void OnDisable()
         {
-            // Leaving this HUD pauses the current level; this throws if the main game scene
+            // Leaving this HUD resumes the current level; this throws if the main game scene
             // instance does not exist.
-            DhoScene_MainGame.Instance.PauseLevel();
+            DhoScene_MainGame.Instance.ResumeLevel();
         }
         void Update ()
         {

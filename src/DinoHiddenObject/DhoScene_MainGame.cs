@@ -38,7 +38,7 @@ namespace Zensator.DinoHiddenObject
             base.OnEnable();
 
             Setting.Window_MainGame.gameObject.SetActive(true);
-            // OpenLevel ends in PlayLevel, so a newly opened level starts frozen with the state
+            // OpenLevel ends in PauseLevel, so a newly opened level starts frozen with the state
             // set to Pause.
             OpenLevel(DhoNetDataCenter.Stage, DhoNetDataCenter.GameLevel);
             DhoNetDataCenter.GameState = eGameState.Pause;
@@ -83,14 +83,13 @@ namespace Zensator.DinoHiddenObject
             
             Setting.Window_MainGame.RefreshWindow();
 
-            PlayLevel();
+            PauseLevel();
         }
 
         /// <summary>
-        /// Despite its name this freezes the level: state Pause, every Animator speed 0, patrol
-        /// movement 0.
+        /// Freezes the level: state Pause, every Animator speed 0, patrol movement 0.
         /// </summary>
-        public void PlayLevel()
+        public void PauseLevel()
         {
             DhoNetDataCenter.GameState = eGameState.Pause;
 
@@ -122,9 +121,9 @@ namespace Zensator.DinoHiddenObject
         }
 
         /// <summary>
-        /// Despite its name this resumes play: state Playing, Animators back to speed 1.
+        /// Resumes play: state Playing, Animators back to speed 1.
         /// </summary>
-        public void PauseLevel()
+        public void ResumeLevel()
         {
             DhoNetDataCenter.GameState = eGameState.Playing;
 

@@ -292,7 +292,7 @@ namespace Zensator.DinoHiddenObject
                 }
 
                 DhoGameSound.PlayEffect_PopupResult();
-                DhoScene_MainGame.Instance.PlayLevel();
+                DhoScene_MainGame.Instance.PauseLevel();
             });
         }
 
@@ -345,7 +345,7 @@ namespace Zensator.DinoHiddenObject
         {
             DhoGameSound.PlayEffect_PopupInGameTopUIButton();
 
-            DhoScene_MainGame.Instance.PlayLevel();
+            DhoScene_MainGame.Instance.PauseLevel();
             Popup_Pause.Root.SetActive(true);
         }
 
@@ -353,7 +353,7 @@ namespace Zensator.DinoHiddenObject
         {
             DhoGameSound.PlayEffect_ButtonClick();
 
-            DhoScene_MainGame.Instance.PauseLevel();
+            DhoScene_MainGame.Instance.ResumeLevel();
             Popup_Pause.Root.SetActive(false);
         }
 
@@ -382,10 +382,9 @@ namespace Zensator.DinoHiddenObject
         {
             DhoGameSound.PlayEffect_PopupDesc();
             
-            // PlayLevel is called when a popup opens and PauseLevel when it closes, the reverse of
-            // what the names suggest. The description, pause and result popups all follow this
-            // pattern.
-            DhoScene_MainGame.Instance.PlayLevel(); // 설명창 누르면서 아이템 찾는 버그 수정
+            // PauseLevel is called when a popup opens and ResumeLevel when it closes. The
+            // description, pause and result popups all follow this pattern.
+            DhoScene_MainGame.Instance.PauseLevel(); // 설명창 누르면서 아이템 찾는 버그 수정
 
             SetDescriptionItemInfo(itemKey);    // 아이템의 멤버 정보를 띄운다.
             Popup_DescriptionItem.Root.SetActive(true);
@@ -395,7 +394,7 @@ namespace Zensator.DinoHiddenObject
         {
             DhoGameSound.PlayEffect_ButtonClick();
 
-            DhoScene_MainGame.Instance.PauseLevel();
+            DhoScene_MainGame.Instance.ResumeLevel();
 
             Popup_DescriptionItem.Root.SetActive(false);
             

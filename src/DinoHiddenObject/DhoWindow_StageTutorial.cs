@@ -78,9 +78,9 @@ namespace Zensator.DinoHiddenObject
 
             // The tutorial is parented under this window, so it shares its canvas and lifetime.
             Setting.CurrentTutorial = Instantiate(Setting.Tutorials[(int)tutoType], gameObject.transform);
-            // PlayLevel freezes the level while the tutorial is up; DestroyStageTutorial's
-            // PauseLevel sets it playing again when the tutorial closes.
-            DhoScene_MainGame.Instance.PlayLevel();
+            // PauseLevel freezes the level while the tutorial is up; DestroyStageTutorial's
+            // ResumeLevel sets it playing again when the tutorial closes.
+            DhoScene_MainGame.Instance.PauseLevel();
         }
         #endregion
 
@@ -94,11 +94,11 @@ namespace Zensator.DinoHiddenObject
         public void DestroyStageTutorial()
         {
 
-            // Pausing only applies while the main-game scene is active, so closing the lobby
+            // Resuming only applies while the main-game scene is active, so closing the lobby
             // tutorial leaves play alone.
             if (DhoRoot.Instance.Scene_MainGame.gameObject.activeSelf)
             {
-                DhoScene_MainGame.Instance?.PauseLevel();
+                DhoScene_MainGame.Instance?.ResumeLevel();
             }
         }
     }
