@@ -133,11 +133,11 @@ namespace Zensator {
         /// <summary>
         /// Needs a CanvasGroup already on the object, such as one added by SetAlpha. Its own time
         /// grows each call, apart from Timer, and alpha only starts dropping by deltaTime per frame
-        /// once that time reaches delyTime.
+        /// once that time reaches delayTime.
         /// </summary>
-        public void DampingAlpha(float delyTime){
+        public void DampingAlpha(float delayTime){
             _dampingTime += Time.deltaTime;
-            if(delyTime > _dampingTime)
+            if(delayTime > _dampingTime)
                 return;
 
             if(gameObject.GetComponent<CanvasGroup>().alpha > 0)

@@ -27,7 +27,7 @@ namespace Zensator
                 return Input.mouseScrollDelta.y;
             }
         }
-        public static bool MouseDraging
+        public static bool MouseDragging
         {
             get { return (Instance._mousePosition - Instance._mouseDownPosition).magnitude > 20f; }
         }

@@ -159,7 +159,7 @@ namespace Zensator.Tests
             Player.ReleaseMouse(0);
             Player.RunFrame();
             Assert.Equal(new[] { "OnTouchDown", "OnTouchDrag", "OnTouchUp" }, got);
-            Assert.True(JInputSystem.MouseDraging);
+            Assert.True(JInputSystem.MouseDragging);
             foreach (var name in new[] { JEvents.OnTouchDown, JEvents.OnTouchUp, JEvents.OnTouchClick, JEvents.OnTouchDrag })
                 JEventHandler.UnregisterEvent(name);
         }

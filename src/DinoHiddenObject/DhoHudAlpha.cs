@@ -39,11 +39,11 @@ namespace Zensator.DinoHiddenObject
         /// Meant to be called each frame; after the accumulated time reaches the delay, alpha rises
         /// at 1 per second until it reaches 1, so the fade lasts about one second.
         /// </summary>
-        public void DampingAlpha(float delyTime)
+        public void DampingAlpha(float delayTime)
         {
             Timer += Time.deltaTime;
 
-            if(delyTime <= Timer)
+            if(delayTime <= Timer)
             {
                 if (gameObject.GetComponent<CanvasGroup>().alpha  < 1)
                 {

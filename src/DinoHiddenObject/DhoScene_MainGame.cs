@@ -103,9 +103,9 @@ namespace Zensator.DinoHiddenObject
                 // covers every screen.
                 DhoStageInteractive[] interactiveObject = GetGameLevel.StageGameScreens[0].GetComponentsInChildren<DhoStageInteractive>();
 
-                foreach (DhoStageInteractive animator in interactiveObject)
+                foreach (DhoStageInteractive interactive in interactiveObject)
                 {
-                    animator.GetComponent<Animator>().speed = 0;
+                    interactive.GetComponent<Animator>().speed = 0;
                 }
             }
 
@@ -138,9 +138,9 @@ namespace Zensator.DinoHiddenObject
             {
                 DhoStageInteractive[] interactiveObject = GetGameLevel.StageGameScreens[0].GetComponentsInChildren<DhoStageInteractive>();
 
-                foreach (DhoStageInteractive animator in interactiveObject)
+                foreach (DhoStageInteractive interactive in interactiveObject)
                 {
-                    animator.GetComponent<Animator>().speed = 1;
+                    interactive.GetComponent<Animator>().speed = 1;
                 }
             }
 

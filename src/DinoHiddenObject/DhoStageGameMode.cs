@@ -19,7 +19,7 @@ namespace Zensator.DinoHiddenObject
         // 기존 게임의 1 화면 쓰기 위함
         public DhoStageGameScreen StageGameScreen { get { return StageGameLevel.StageGameScreens[0]; } }
         public DhoStageGameScreen StageGameScreenRight { get { return StageGameLevel.StageGameScreens[1]; } }
-        #endregion PropsW
+        #endregion
 
         /// <summary>
         /// Abstract in practice: each subclass returns its own mode, which Awake, hint and win
@@ -97,13 +97,13 @@ namespace Zensator.DinoHiddenObject
                      result ? eHeadUpDisplayType.O : eHeadUpDisplayType.X, selectedObject);
                 DhoGameSound.PlayEffect_FindItem();
 
-                DoSometingAfterObjectFound(selectedObject);
+                DoSomethingAfterObjectFound(selectedObject);
             }
 
             return result;
         }
 
-        public virtual void DoSometingAfterObjectFound(DhoStageObject obj)
+        public virtual void DoSomethingAfterObjectFound(DhoStageObject obj)
         {
             DhoWindow_MainGame.Instance.ManageItemSlot(obj.name);
             DhoWindow_MainGame.Instance.AddScore(obj.Setting.Score);

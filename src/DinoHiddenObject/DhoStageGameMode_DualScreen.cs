@@ -63,7 +63,7 @@ namespace Zensator.DinoHiddenObject
                 GetStageGameScreen(screenIndex).GetHeadUpDisplay(eHeadUpDisplayType.O).Timer = 1f;
                 _selectedObjects[0] = _selectedObjects[1] = null;
 
-                DoSometingAfterObjectFound(selectedObject);
+                DoSomethingAfterObjectFound(selectedObject);
             }
 
             return result;

@@ -86,7 +86,7 @@ namespace Zensator.DinoHiddenObject
             {
                 StageGameScreen.SetHeadUpDisplay(
                         result ? eHeadUpDisplayType.O : eHeadUpDisplayType.X, selectedObject);
-                DoSometingAfterObjectFound(selectedObject);
+                DoSomethingAfterObjectFound(selectedObject);
                 DhoGameSound.PlayEffect_FindItem();
             }
             return result;

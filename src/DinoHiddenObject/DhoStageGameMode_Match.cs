@@ -99,7 +99,7 @@ namespace Zensator.DinoHiddenObject
                                 NextObject.OnUserFound();
                                 NextObject = CurrentObject = null;
 
-                                DoSometingAfterObjectFound(selectedObject);
+                                DoSomethingAfterObjectFound(selectedObject);
                             }
                         });
                 }

@@ -223,13 +223,13 @@ namespace Zensator.DinoHiddenObject
             }
         }
 
-        public void SetModeTime(float Time)
+        public void SetModeTime(float modeTime)
         {
-            ModeTime = Time;
+            ModeTime = modeTime;
 
             // The actor's Animator is frozen whenever movement time is zero, keeping animation and
             // movement in step.
-            if(Time == 0)
+            if(modeTime == 0)
             {
                 PatrolModeSetting.MoveTarget.GetComponent<Animator>().speed = 0;
             }
@@ -260,7 +260,7 @@ namespace Zensator.DinoHiddenObject
             {
                 StageGameScreen.SetHeadUpDisplay(eHeadUpDisplayType.O, selectedObject, 1.0f);
                 selectedObject.OnUserFound();
-                DoSometingAfterObjectFound(selectedObject);
+                DoSomethingAfterObjectFound(selectedObject);
                 // Zeroing the timer makes the next Update switch the bubble to another object at
                 // once.
                 UISetting.TextureChageTime = 0.0f;

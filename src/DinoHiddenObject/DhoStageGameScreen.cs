@@ -126,7 +126,7 @@ namespace Zensator.DinoHiddenObject
         {
             // A tap counts only on release, when no drag was in progress and the pointer is not
             // over UI, so camera drags and button presses do not pick objects.
-            if (Input.GetMouseButtonUp(0) && !JInputSystem.MouseDraging && !JInputSystem.IsPointerOverUI)
+            if (Input.GetMouseButtonUp(0) && !JInputSystem.MouseDragging && !JInputSystem.IsPointerOverUI)
             {
                 // While the guide popup is open, taps in the scene are ignored.
                 if (DhoWindow_MainGame.Instance.Popup_Guid.Root.activeSelf)
@@ -175,21 +175,21 @@ namespace Zensator.DinoHiddenObject
 
                 if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() && ToFindObjects[i].GetComponent<DhoStageObject>().ObjectId <= maxobj)
                 {
-                    var Hightlighter = ToFindObjects[i].gameObject.GetComponent<Highlighter>();
-                    Hightlighter.enabled = true;
-                    Hightlighter.overlay = true;
-                    Hightlighter.constant = true;
+                    var highlighter = ToFindObjects[i].gameObject.GetComponent<Highlighter>();
+                    highlighter.enabled = true;
+                    highlighter.overlay = true;
+                    highlighter.constant = true;
 
                     // Only the hint colour is kept; alpha is forced to 1 so the fade starts fully
                     // visible.
-                    var color = Hightlighter.constantColor;
+                    var color = highlighter.constantColor;
                     color = Setting.HintColor;
                     color.a = 1f;
-                    Hightlighter.constantColor = color;
+                    highlighter.constantColor = color;
 
                     // Fades alpha to 0 over 1 second, yoyo 5 times: 5 seconds in total, ending at
                     // alpha 0 because the count is odd.
-                    mySeq.Join(DOTween.ToAlpha(() => Hightlighter.constantColor, alpha => Hightlighter.constantColor = alpha, 0f, 1f)
+                    mySeq.Join(DOTween.ToAlpha(() => highlighter.constantColor, alpha => highlighter.constantColor = alpha, 0f, 1f)
                             .SetEase(Ease.InQuad).SetLoops(5, LoopType.Yoyo))
                         .onComplete += () => { Hinting = false; };
                 }

@@ -467,9 +467,9 @@ namespace Zensator.DinoHiddenObject
                     child.GetChild(1).gameObject.SetActive(false);
                     // Panel_Item_Bg
                     var gameLevelImageString = $"01. Gui/02. Icons/{DhoNetDataCenter.Stage:00}. Stage{DhoNetDataCenter.Stage:00}/{DhoNetDataCenter.GameLevel:00}. GameLevel{DhoNetDataCenter.Stage:00}-{DhoNetDataCenter.GameLevel:00}/{info.NameEn}";
-                    var EnemyImageString = $"01. Gui/02. Icons/{DhoNetDataCenter.Stage:00}. Stage{DhoNetDataCenter.Stage:00}/{DhoNetDataCenter.GameLevel:00}. GameLevel{DhoNetDataCenter.Stage:00}-{DhoNetDataCenter.GameLevel:00}/{info.RealImage}";
+                    var realImageString = $"01. Gui/02. Icons/{DhoNetDataCenter.Stage:00}. Stage{DhoNetDataCenter.Stage:00}/{DhoNetDataCenter.GameLevel:00}. GameLevel{DhoNetDataCenter.Stage:00}-{DhoNetDataCenter.GameLevel:00}/{info.RealImage}";
                     child.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>(gameLevelImageString);
-                    child.GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>(EnemyImageString);
+                    child.GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>(realImageString);
                 }
                 else if (child.name.CompareTo("DescriptionPanel") == 0)
                 {
@@ -878,9 +878,9 @@ namespace Zensator.DinoHiddenObject
                         // that puts the camera Distance units behind the smooth target along its
                         // view direction. With Distance 10 and an identity rotation the camera
                         // lands at target + (0, 0, -10).
-                        var rotation = camCtrl.transform.rotation * new Vector3(0.0f, 0.0f, -camCtrl.Setting.Distance);
-                        var direction = rotation + position;
-                        camCtrl.transform.position = direction;
+                        var offset = camCtrl.transform.rotation * new Vector3(0.0f, 0.0f, -camCtrl.Setting.Distance);
+                        var cameraPosition = offset + position;
+                        camCtrl.transform.position = cameraPosition;
                     }
                 }
             }
