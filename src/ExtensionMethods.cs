@@ -11,8 +11,7 @@ namespace Zensator {
         /// </summary>
         public static UnityWebRequestAwaiter GetAwaiter(
             this UnityWebRequestAsyncOperation asyncOp ) {
-            var awaiter = new UnityWebRequestAwaiter( asyncOp );
-            return awaiter;
+            return new UnityWebRequestAwaiter( asyncOp );
         }
 
         public static void ForEach<T>( this System.Collections.Generic.IEnumerable<T> source, System.Action<T> action ) {

@@ -177,7 +177,7 @@ namespace Zensator
                 JReflection.FindAllFields(userDataType).ForEach(f =>
                 {
                     Type t = f.FieldType;
-                    ColumnAttribute columnAttribute = (f.GetCustomAttributes(true) as object[]).OfType<ColumnAttribute>().FirstOrDefault();
+                    ColumnAttribute columnAttribute = f.GetCustomAttributes(true).OfType<ColumnAttribute>().FirstOrDefault();
                     // Fields without a Column attribute are left at their defaults.
                     if (columnAttribute == null) return;
 

@@ -95,12 +95,10 @@ namespace Zensator {
                 if( screenPos.z < 0f ) // 월드 기준 뒤쪽으로 넘어갔을 땐 화면 밖의 좌표로 두기.
                     screenPos.x = -10000f;
 
-                transform.position = new Vector3( screenPos.x, screenPos.y, screenPos.z );
+                transform.position = screenPos;
                 transform.localRotation = Quaternion.identity;
                 transform.localScale = Vector3.one;
             } else if( HudType == eHudType.World3D ) {
-                Vector3 camPos = camera_.transform.position;
-
                 // 월드 3D의 경우, 월드의 위치로 자유롭게 위치시킬 수 있다.
                 transform.position = worldPos;
 

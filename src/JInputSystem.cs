@@ -61,7 +61,6 @@ namespace Zensator
                 JEventHandler.ExecuteEvent(JEvents.OnTouchDown);
             }
 
-            _mouseMovement = Vector2.zero;
             _mouseMovement = _mousePosition - _prevMouseDownPosition;
             _prevMouseDownPosition = _mousePosition;
             if (Input.GetMouseButton(0))

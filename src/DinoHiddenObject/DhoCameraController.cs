@@ -85,7 +85,7 @@ namespace Zensator.DinoHiddenObject
                 GameObject go = new GameObject("CameraTarget");
                 go.transform.parent = this.transform.parent;
                 SmoothTarget = go.transform;
-                Vector3 pos = this.transform.parent.transform.position;
+                Vector3 pos = this.transform.parent.position;
                 SmoothTarget.position = new Vector3(pos.x + Setting.TargetXOffset, Setting.TargetYOffset, Setting.TargetZOffset);
             }
 

@@ -50,11 +50,11 @@ namespace Zensator.DinoHiddenObject
         public void OnDisable()
         {
             StageGameScreen.GetHeadUpDisplay(
-                eHeadUpDisplayType.X).GetComponent<JHeadUpDisplay>().gameObject.SetActive(false);
+                eHeadUpDisplayType.X).gameObject.SetActive(false);
             StageGameScreen.GetHeadUpDisplay(
-                eHeadUpDisplayType.O).GetComponent<JHeadUpDisplay>().gameObject.SetActive(false);
+                eHeadUpDisplayType.O).gameObject.SetActive(false);
             StageGameScreen.GetHeadUpDisplay(
-                eHeadUpDisplayType.Succeed).GetComponent<JHeadUpDisplay>().gameObject.SetActive(false);
+                eHeadUpDisplayType.Succeed).gameObject.SetActive(false);
         }
         #endregion
         public override bool OnObjectSelected(DhoStageObject selectedObject, int screenIndex)
@@ -93,8 +93,8 @@ namespace Zensator.DinoHiddenObject
                             // the meantime.
                             if (CurrentObject && NextObject)
                             {
-                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.O).GetComponent<JHeadUpDisplay>().Timer = 0f;
-                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.Succeed).GetComponent<JHeadUpDisplay>().Timer = 0f;
+                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.O).Timer = 0f;
+                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.Succeed).Timer = 0f;
                                 CurrentObject.OnUserFound();
                                 NextObject.OnUserFound();
                                 NextObject = CurrentObject = null;
@@ -114,8 +114,8 @@ namespace Zensator.DinoHiddenObject
                         {
                             if (CurrentObject && NextObject)
                             {
-                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.O).GetComponent<JHeadUpDisplay>().Timer = 0f;
-                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.X).GetComponent<JHeadUpDisplay>().Timer = 0f;
+                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.O).Timer = 0f;
+                                StageGameScreen.GetHeadUpDisplay(eHeadUpDisplayType.X).Timer = 0f;
                                 NextObject = CurrentObject = null;
                             }
                         });

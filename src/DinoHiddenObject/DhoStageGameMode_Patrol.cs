@@ -100,11 +100,11 @@ namespace Zensator.DinoHiddenObject
             PatrolModeSetting.PatrolPoints = new Transform[PatrolModeSetting.ToPatrolPoints.childCount];
             for (int i = 0; i < PatrolModeSetting.ToPatrolPoints.childCount; i++)
             {
-                PatrolModeSetting.PatrolPoints[i] = PatrolModeSetting.ToPatrolPoints.transform.GetChild(i);
+                PatrolModeSetting.PatrolPoints[i] = PatrolModeSetting.ToPatrolPoints.GetChild(i);
             }
             // The point root is moved under this mode's x and z at the actor's height, so points
             // keep their layout relative to the mode object.
-            PatrolModeSetting.ToPatrolPoints.transform.position = new Vector3(this.transform.position.x ,MoveTarget.transform.position.y, this.transform.position.z);
+            PatrolModeSetting.ToPatrolPoints.position = new Vector3(this.transform.position.x ,MoveTarget.position.y, this.transform.position.z);
 
             // InitUI must run before InitTexture, which writes into the bubble instance it
             // creates.
@@ -135,7 +135,7 @@ namespace Zensator.DinoHiddenObject
             // The bubble's own Canvas overrides sorting so it is drawn independently of the main
             // canvas order.
             HudSpeach.transform.SetParent(CanvasRect);
-            HudSpeach.transform.GetComponent<Canvas>().overrideSorting = true;
+            HudSpeach.GetComponent<Canvas>().overrideSorting = true;
         }
         public void UpdateUI()
         {
@@ -153,7 +153,7 @@ namespace Zensator.DinoHiddenObject
 
         private void TargetSetPos(int inputIndex)
         {
-            MoveTarget.transform.position = new Vector3(PatrolPoints[inputIndex].transform.position.x, MoveTarget.transform.position.y, PatrolPoints[inputIndex].transform.position.z);
+            MoveTarget.position = new Vector3(PatrolPoints[inputIndex].position.x, MoveTarget.position.y, PatrolPoints[inputIndex].position.z);
         }
 
         private void MoveUpdate()
@@ -165,17 +165,17 @@ namespace Zensator.DinoHiddenObject
                 Index = -1;
             }
 
-            Vector3 dir = (PatrolPoints[Index + 1].transform.position - MoveTarget.transform.position).normalized;
+            Vector3 dir = (PatrolPoints[Index + 1].position - MoveTarget.position).normalized;
 
             DhoGameUtil.LookAt(MoveTarget.gameObject, PatrolPoints[Index + 1].gameObject, true, 5.0f, ModeTime);
 
             // Moves a fixed distance of ModeTime per frame along the direction; with ModeTime 0
             // the actor stands still.
-            MoveTarget.transform.position += dir * ModeTime;
+            MoveTarget.position += dir * ModeTime;
 
             // Arrival tolerance of 0.1 units; a step larger than this could overshoot the point
             // and keep circling it.
-            if (Vector3.Distance(MoveTarget.transform.position, PatrolPoints[Index + 1].transform.position) < 0.1f)
+            if (Vector3.Distance(MoveTarget.position, PatrolPoints[Index + 1].position) < 0.1f)
             {
                 Index++;
             }
@@ -184,7 +184,7 @@ namespace Zensator.DinoHiddenObject
         public void InitTexture()
         {
             FindObjects = StageGameScreen.ToFindObjects;
-            HudSpeach.transform.GetChild(0).GetComponent<Image>().sprite = FindObjects[UISetting.Index].GetComponent<DhoStageObject>().Setting.TextureInfo;
+            HudSpeach.transform.GetChild(0).GetComponent<Image>().sprite = FindObjects[UISetting.Index].Setting.TextureInfo;
         }
         public void ChangeSpeachTexture()
         {
@@ -214,7 +214,7 @@ namespace Zensator.DinoHiddenObject
                     {
                         UISetting.Index = (UISetting.Index + 1) % FindObjects.Length;
                     }
-                    HudSpeach.transform.GetChild(0).GetComponent<Image>().sprite = FindObjects[UISetting.Index].GetComponent<DhoStageObject>().Setting.TextureInfo;
+                    HudSpeach.transform.GetChild(0).GetComponent<Image>().sprite = FindObjects[UISetting.Index].Setting.TextureInfo;
                 }
 
                 // After a change the bubble holds the new sprite for 3 units of accumulated

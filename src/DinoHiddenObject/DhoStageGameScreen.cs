@@ -173,7 +173,7 @@ namespace Zensator.DinoHiddenObject
                 if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() == null)
                     continue;
 
-                if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() && ToFindObjects[i].GetComponent<DhoStageObject>().ObjectId <= maxobj)
+                if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() && ToFindObjects[i].ObjectId <= maxobj)
                 {
                     var highlighter = ToFindObjects[i].gameObject.GetComponent<Highlighter>();
                     highlighter.enabled = true;
@@ -182,8 +182,7 @@ namespace Zensator.DinoHiddenObject
 
                     // Only the hint colour is kept; alpha is forced to 1 so the fade starts fully
                     // visible.
-                    var color = highlighter.constantColor;
-                    color = Setting.HintColor;
+                    var color = Setting.HintColor;
                     color.a = 1f;
                     highlighter.constantColor = color;
 
@@ -252,7 +251,7 @@ namespace Zensator.DinoHiddenObject
             JHeadUpDisplay headUpDisplay = headUpDisplayObj.GetComponent<JHeadUpDisplay>();
             if (target != null)
                 headUpDisplay.TargetTM = target.transform;
-            headUpDisplayObj.gameObject.SetActive(target != null);
+            headUpDisplayObj.SetActive(target != null);
             headUpDisplay.Timer = timer;
         }
 

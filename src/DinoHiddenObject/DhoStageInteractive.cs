@@ -57,7 +57,7 @@ namespace Zensator.DinoHiddenObject
                 case eAnimationState.Idle:
                     Setting.AniState = eAnimationState.Open;
                     Setting.AnimatorController.SetTrigger("Open");
-                    DhoWindow_MainGame.Instance.ChangeColorInteractiveUIOfTexture(transform.gameObject);
+                    DhoWindow_MainGame.Instance.ChangeColorInteractiveUIOfTexture(gameObject);
                     break;
                 case eAnimationState.Open:
                     Setting.AniState = eAnimationState.Close;

@@ -91,7 +91,7 @@ namespace Zensator.DinoHiddenObject
                 {
                     // Only the root whose index equals the mode's enum value stays active, so
                     // Roots must follow the order of eGameMode.
-                    GameModeWindow.Roots[i].gameObject.SetActive((int)gameMode == i);
+                    GameModeWindow.Roots[i].SetActive((int)gameMode == i);
                 }
             }
 
@@ -160,7 +160,7 @@ namespace Zensator.DinoHiddenObject
 
             // Only minutes and seconds are shown, so hours wrap. A timer of 3725 seconds shows
             // "02:05".
-            TimeSpan timeSpan   = TimeSpan.FromSeconds((double)DhoNetDataCenter.GameTimer);
+            TimeSpan timeSpan   = TimeSpan.FromSeconds(DhoNetDataCenter.GameTimer);
             string timer        = string.Format("{0:00}:{1:00}", timeSpan.Minutes, timeSpan.Seconds);
 
             Information.Timer.text  = timer;
@@ -579,7 +579,7 @@ namespace Zensator.DinoHiddenObject
             }
 
             // NameKR
-            child.transform.Find("NameKR").GetComponentInChildren<Text>().text = info.NameKR;
+            child.Find("NameKR").GetComponentInChildren<Text>().text = info.NameKR;
             child.SetParent(parent.transform);
         }
         private DhoStageObject FindStageObject(string _slotName)
