@@ -29,10 +29,10 @@ namespace Zensator.DinoHiddenObject
 		/// <summary>
 		///		윈도우 활성화 시키기
 		/// </summary>
-		public void WindowActive(bool _self)
+		public void WindowActive(bool active)
 		{
             if (Window_Lobby != null)
-                Window_Lobby.SetActive(_self);
+                Window_Lobby.SetActive(active);
         }
 
         /// <summary>

@@ -74,9 +74,9 @@ namespace Zensator.DinoHiddenObject
 
             // Prefab path uses two-digit numbers, e.g. stage 3 level 12 loads "02.
             // Levels/GameLevel03-12"; a missing prefab makes Instantiate fail.
-            GameObject _go = Instantiate(Resources.Load<GameObject>(string.Format("02. Levels/GameLevel{0:00}-{1:00}", stage, level)),
+            GameObject go = Instantiate(Resources.Load<GameObject>(string.Format("02. Levels/GameLevel{0:00}-{1:00}", stage, level)),
                 Vector3.zero, Quaternion.identity, this.transform);
-            _gameLevelRoot = _go.GetComponent<DhoStageGameLevel>();
+            _gameLevelRoot = go.GetComponent<DhoStageGameLevel>();
 
             // The level's own GameTime (default 90) sets the timer for this run.
             DhoNetDataCenter.InitGameLevel(_gameLevelRoot.Setting.GameTime);

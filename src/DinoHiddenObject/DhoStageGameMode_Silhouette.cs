@@ -12,7 +12,7 @@ namespace Zensator.DinoHiddenObject
         public class NNormalModeSetting
         {
             [NonSerialized]public MeshRenderer[] MeshRenderers;
-            [NonSerialized]public SkinnedMeshRenderer[] SkindMeshRenderers;
+            [NonSerialized]public SkinnedMeshRenderer[] SkinnedMeshRenderers;
             public Material[] Materials;
         }
 
@@ -48,10 +48,10 @@ namespace Zensator.DinoHiddenObject
                     NormalModeSetting.MeshRenderers[i].materials[j] = new Material(TempMaterials[0]);
                 }
             }
-            NormalModeSetting.SkindMeshRenderers = StageGameScreen.GetComponentsInChildren<SkinnedMeshRenderer>();
-            for (int i = 0; i < NormalModeSetting.SkindMeshRenderers.Length; i++)
+            NormalModeSetting.SkinnedMeshRenderers = StageGameScreen.GetComponentsInChildren<SkinnedMeshRenderer>();
+            for (int i = 0; i < NormalModeSetting.SkinnedMeshRenderers.Length; i++)
             {
-                NormalModeSetting.SkindMeshRenderers[i].material = TempMaterials[0];
+                NormalModeSetting.SkinnedMeshRenderers[i].material = TempMaterials[0];
             }
         }
     }

@@ -582,7 +582,7 @@ namespace Zensator.DinoHiddenObject
             child.Find("NameKR").GetComponentInChildren<Text>().text = info.NameKR;
             child.SetParent(parent.transform);
         }
-        private DhoStageObject FindStageObject(string _slotName)
+        private DhoStageObject FindStageObject(string slotName)
         {
             DhoStageObject[] stageObject = null;
 
@@ -598,7 +598,7 @@ namespace Zensator.DinoHiddenObject
 
             for (int i = 0; i < stageObject.Length; i++)
             {
-                if (_slotName == stageObject[i].name)
+                if (slotName == stageObject[i].name)
                 {
                     return stageObject[i];
                 }
