@@ -173,7 +173,7 @@ namespace Zensator.DinoHiddenObject
                 if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() == null)
                     continue;
 
-                if (ToFindObjects[i].gameObject.GetComponent<Highlighter>() && ToFindObjects[i].ObjectId <= maxobj)
+                if (ToFindObjects[i].ObjectId <= maxobj)
                 {
                     var highlighter = ToFindObjects[i].gameObject.GetComponent<Highlighter>();
                     highlighter.enabled = true;
